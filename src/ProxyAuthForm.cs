@@ -1,0 +1,79 @@
+using System;
+using CommonLib;
+using System.Windows.Forms;
+
+namespace IssueCertApp
+{
+    public partial class ProxyAuthForm : Form
+    {
+        /// <summary>
+        /// The proxy address label keeps its designer text until SetProxy is called. Callers should
+        /// call SetProxy before showing this dialog.
+        /// </summary>
+        public ProxyAuthForm()              
+        {
+            InitializeComponent();
+        }
+
+        private void okButton_Click(object sender, EventArgs e)
+        {
+            using (new AppLog($"okButton Click[{Name}]", "okButton_Click"))
+            {
+                // An empty user name or an empty password shows an error box centred on this
+                // dialog and returns. The dialog stays open with no DialogResult set.
+                if (string.IsNullOrEmpty(userNameTextBox.Text))
+                {
+                    using (ConfirmForm confirmForm = new ConfirmForm())
+                    {
+                        confirmForm.Text = "エラー";
+                        string text = "プロキシユーザ名が入力されていません。";
+                        confirmForm.SetMessage(in text);
+                        var confirmbox = confirmForm as Form;
+                        var _this=this as Form;
+                        UIUtil.ShowDialogCenter(in confirmbox, in _this);
+                        return;
+                    }
+                }
+                if (string.IsNullOrEmpty(passwordTextBox.Text))
+                {
+                    using (ConfirmForm confirmForm = new ConfirmForm())
+                    {
+                        confirmForm.Text = "エラー";
+                        string text = "プロキシパスワードが入力されていません。";
+                        confirmForm.SetMessage(in text);
+                        var confirmbox = confirmForm as Form;
+                        var _this = this as Form;
+                        UIUtil.ShowDialogCenter(in confirmbox, in _this);
+                        return;
+                    }
+                }
+                //入力した値でProxyAuthManagerにユーザー名・パスワードを設定する。
+                ProxyAuthManager.GetInstance().Set(userNameTextBox.Text, passwordTextBox.Text);
+                // Credentials are stored in the shared manager before the dialog closes. Only OK
+                // stores them; Cancel leaves any earlier values in place.
+                DialogResult = DialogResult.OK;
+                Close();
+            }
+        }
+
+        /// <summary>
+        /// プロキシを設定する
+        /// </summary>
+        public void SetProxy(in string proxy)
+        {
+            using (new AppLog($"SetProxy[{Name}],proxy[{proxy}]", "SetProxy"))
+            {
+                proxyServerValueLabel.Text = proxy;
+            }
+        }
+
+        private void cancelButton_Click(object sender, EventArgs e)
+        {
+            using (new AppLog($"cancelButton Click[{Name}]", "cancelButton_Click"))
+            {
+                DialogResult = DialogResult.Cancel;
+                Close();
+            }
+        }
+    }
+}
