@@ -15,8 +15,11 @@ namespace IssueCertApp
         /// <summary>
         /// 発行先URL<br/>
         /// </summary>
+        /// <remarks>
+        /// 環境変数ISSUECERT_URLがあればその値
+        /// </remarks>
         public static string URL { get; }
-        = "https://www.cert.issuer.example/certissue/";
+        = Environment.GetEnvironmentVariable("ISSUECERT_URL") ?? "https://www.cert.issuer.example/certissue/";
 
         /// <summary>
         /// 証明書発行URL<br/>
@@ -42,7 +45,10 @@ namespace IssueCertApp
         /// <summary>
         /// 運用CA証明書 フィンガープリント値<br/>
         /// </summary>
-        public static string CACERTFingerPrint { get; } = "0ec4310210471f7a49ced2f7c25980b71fc708b8";
+        /// <remarks>
+        /// 環境変数ISSUECERT_CACERTFINGERPRINTがあればその値
+        /// </remarks>
+        public static string CACERTFingerPrint { get; } = Environment.GetEnvironmentVariable("ISSUECERT_CACERTFINGERPRINT") ?? "0ec4310210471f7a49ced2f7c25980b71fc708b8";
 
         /// <summary>
         /// ログファイル名<br/>
@@ -52,6 +58,9 @@ namespace IssueCertApp
         /// <summary>
         /// ログフォルダパス<br/>
         /// </summary>
-        public static string LogDirectory { get; } = "C:\\IssueCert";
+        /// <remarks>
+        /// 環境変数ISSUECERT_LOGDIRがあればその値
+        /// </remarks>
+        public static string LogDirectory { get; } = Environment.GetEnvironmentVariable("ISSUECERT_LOGDIR") ?? "C:\\IssueCert";
     }
 }

@@ -34,9 +34,9 @@ namespace IssueCertApp
                     beforeCode = "証明書インストール";
                     appLog.MainTextForOutLog = string.Format("{0} CX509Enrollmentインスタンス生成", beforeCode);
                     rtValue = 332;
-                    // This COM object is created from its CLSID, so no registered ProgID is
-                    // needed.
-                    CERTENROLLLib.CX509Enrollment _enrollment = (CERTENROLLLib.CX509Enrollment)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("884E2046-217D-11DA-B2A4-000E7BBB2B09")));
+                    // new on the interop type creates the CertEnroll COM class that the type
+                    // names, so no registered ProgID is needed.
+                    CERTENROLLLib.CX509Enrollment _enrollment = new CERTENROLLLib.CX509Enrollment();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} Initialize(X509CertificateEnrollmentContext.ContextUser)", beforeCode);

@@ -39,8 +39,7 @@ namespace IssueCertApp
                     beforeCode = "鍵ペア属性セット";
                     appLog.MainTextForOutLog = string.Format("{0} CX509PrivateKeyインスタンス生成", beforeCode);
                     rtValue = 302;
-                    CERTENROLLLib.CX509PrivateKey prvkey = (CERTENROLLLib.CX509PrivateKey)Activator.CreateInstance(
-                            Marshal.GetTypeFromCLSID(new Guid("884E200C-217D-11DA-B2A4-000E7BBB2B09")));
+                    CERTENROLLLib.CX509PrivateKey prvkey = new CERTENROLLLib.CX509PrivateKey();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} ProviderName={1}", beforeCode, PARAM_CX509PrivateKey_ProviderName);
@@ -97,8 +96,7 @@ namespace IssueCertApp
                     appLog.MainTextForOutLog = string.Format("{0} CX509CertificateRequestPkcs10インスタンス生成", beforeCode);
 
                     rtValue = 310;
-                    CERTENROLLLib.CX509CertificateRequestPkcs10 request = (CERTENROLLLib.CX509CertificateRequestPkcs10)Activator.CreateInstance(
-                            Marshal.GetTypeFromCLSID(new Guid("884E2042-217D-11DA-B2A4-000E7BBB2B09")));
+                    CERTENROLLLib.CX509CertificateRequestPkcs10 request = new CERTENROLLLib.CX509CertificateRequestPkcs10();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} InitializeFromPrivateKey( X509CertificateEnrollmentContext.ContextUser, prvkey)", beforeCode);
@@ -114,8 +112,7 @@ namespace IssueCertApp
                     appLog.MainTextForOutLog = string.Format("{0} CX500DistinguishedNameインスタンス生成", beforeCode);
 
                     rtValue = 312;
-                    CERTENROLLLib.CX500DistinguishedName subject = (CERTENROLLLib.CX500DistinguishedName)Activator.CreateInstance(
-                            Marshal.GetTypeFromCLSID(new Guid("884E2003-217D-11DA-B2A4-000E7BBB2B09")));
+                    CERTENROLLLib.CX500DistinguishedName subject = new CERTENROLLLib.CX500DistinguishedName();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} Encode(CN = \"OneStep Requestor\", X500NameFlags.XCN_CERT_NAME_STR_NONE)", beforeCode);
@@ -139,8 +136,7 @@ namespace IssueCertApp
                     appLog.MainTextForOutLog = string.Format("{0} CX509Enrollmentインスタンス生成", beforeCode);
 
                     rtValue = 315;
-                    CERTENROLLLib.CX509Enrollment enrollment = (CERTENROLLLib.CX509Enrollment)Activator.CreateInstance(
-                            Marshal.GetTypeFromCLSID(new Guid("884E2046-217D-11DA-B2A4-000E7BBB2B09")));
+                    CERTENROLLLib.CX509Enrollment enrollment = new CERTENROLLLib.CX509Enrollment();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
 

@@ -37,7 +37,11 @@ namespace IssueCertApp
         /// <summary>証明書閲覧アプリの終了</summary>
         N,
         /// <summary>署名の検証</summary>
-        V
+        V,
+        /// <summary>処理の出口（AppLogの終了時ログ）</summary>
+        O,
+        /// <summary>主ログ情報</summary>
+        M
     }
 
     /// <summary>

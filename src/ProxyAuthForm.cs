@@ -1,5 +1,4 @@
 using System;
-using CommonLib;
 using System.Windows.Forms;
 
 namespace IssueCertApp
