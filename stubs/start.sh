@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts the program under Mono on the display in $DISPLAY, with what it needs from stubs/:
-# builds it, builds the msctf.dll stand-in, trusts the test CA (src/testdata/ca.crt) and points
-# the program at this machine.
+# builds it, builds the msctf.dll stand-in, trusts the test CA (src/testdata/ca.crt), starts the
+# issuing service's stand-in on 127.0.0.1:8080 and points the program at it.
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 cd "$root"
@@ -19,6 +19,12 @@ export ISSUECERT_URL=${ISSUECERT_URL:-http://127.0.0.1:8080/certissue/}
 export ISSUECERT_LOGDIR=${ISSUECERT_LOGDIR:-$HOME/IssueCert}
 # Lets Mono read paths written with backslashes.
 export MONO_IOMAP=all
+
+# The issuing service's stand-in, in the background until the program exits.
+dotnet stubs/IssuingService/bin/Debug/net10.0/IssuingService.dll --urls http://127.0.0.1:8080 &
+service=$!
+trap 'kill $service 2>/dev/null' EXIT
+until (exec 3<>/dev/tcp/127.0.0.1/8080) 2>/dev/null; do sleep 0.2; done
 
 # LocalServerIf reads ..\..\..\testdata from the program's output folder.
 cd "$out"

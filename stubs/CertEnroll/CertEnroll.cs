@@ -154,9 +154,15 @@ namespace CERTENROLLLib
                     {
                         continue;
                     }
-                    var rsa = new RSACryptoServiceProvider();
+                    byte[] raw = cert.GetEncoded();
+                    // Mono's store keeps only the certificate, and gives it the key persisted in
+                    // the user's key container named after Mono's hash of the certificate.
+                    string container = BitConverter.ToString(new Mono.Security.X509.X509Certificate(raw).Hash).Replace("-", "");
+                    var rsa = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = container });
                     rsa.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)keyPair.Private));
-                    var certificate = new X509Certificate2(cert.GetEncoded()) { PrivateKey = rsa };
+                    rsa.PersistKeyInCsp = true;
+                    // Mono's PrivateKey setter throws PlatformNotSupportedException.
+                    var certificate = new X509Certificate2(raw).CopyWithPrivateKey(rsa);
 
                     var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
                     store.Open(OpenFlags.ReadWrite);

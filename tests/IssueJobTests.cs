@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using CertUtilLib;
+using Xunit;
+
+namespace IssueCertApp.Tests
+{
+    /// <summary>
+    /// The issue and revoke jobs through CertIssuerProc, against an HttpListener on 127.0.0.1
+    /// that plays the issuing service.
+    /// </summary>
+    public class IssueJobTests : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly string _url;
+        /// <summary>The reply to each request: status, Content-Type and body, from the request body.</summary>
+        private Func<string, (int, string, string)> _answer;
+
+        public IssueJobTests()
+        {
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            _url = $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/";
+            port.Stop();
+            _listener.Prefixes.Add(_url);
+            _listener.Start();
+            Task.Run(Serve);
+        }
+
+        private async Task Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = await _listener.GetContextAsync(); }
+                catch (Exception) { return; }
+                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                (int status, string contentType, string reply) = _answer(body);
+                byte[] bytes = Encoding.UTF8.GetBytes(reply);
+                context.Response.StatusCode = status;
+                context.Response.ContentType = contentType;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+        }
+
+        public void Dispose() => _listener.Close();
+
+        [Fact]
+        public async Task IssueJob_RequestsIssuesAndInstallsTheCertificate()
+        {
+            string caKey = Path.Combine(LocalServerIfTests.Root, "src", "testdata", "ca.key");
+            string subject = "C=JP,O=Sample Org for test use only,OU=Sample Service Desk,CN=1000000010user004";
+            _answer = body =>
+            {
+                string request = Regex.Match(body, "\"KCSOSD_PUBLICKEY\" : \"([^\"]*)\"").Groups[1].Value;
+                string cert = CertUtil.CreateP7b(CertUtil.IssueCert(CertUtil.ReadPrivateKeyFromFile(caKey), request,
+                    "C=JP,O=Sample Org for test use only,CN=Sample Certificate Authority V2", subject));
+                return (200, "application/json", $"{{ \"result\" : \"S000\" , \"CERT\" : \"{cert}\" }}");
+            };
+            Assert.Equal(0, CertIssuerProc.initialize());
+            CertIssuerProc.serverIf.Url = _url;
+
+            Assert.Equal(0, CertIssuerProc.DoCreateCertRequest(AppParameter.Algorithm, AppParameter.KeyLength));
+            Assert.Equal(0, await CertIssuerProc.DoCertRequest("1000000010user004", "Passw0rd"));
+            Assert.Equal(0, CertIssuerProc.DoCertInstall());
+
+            var issued = new X509Certificate2(new Org.BouncyCastle.X509.X509CertificateParser()
+                .ReadCertificate(Convert.FromBase64String(CertIssuerProc.svrResponse.CERT)).GetEncoded());
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            try
+            {
+                var installed = (X509Certificate2)Assert.Single(store.Certificates.Find(X509FindType.FindByThumbprint, issued.Thumbprint, false));
+                Assert.Contains("CN=1000000010user004", installed.Subject);
+                Assert.True(installed.HasPrivateKey);
+                store.Remove(installed);
+            }
+            finally
+            {
+                store.Close();
+            }
+        }
+
+        [Fact]
+        public async Task RevokeJob_ReturnsTheServersCode()
+        {
+            _answer = body => (200, "application/json", "{ \"result\" : \"E203\" }");
+            Assert.Equal(0, CertIssuerProc.initialize());
+            CertIssuerProc.serverIf.Url = _url;
+
+            Assert.Equal(Ret.ER_SERVER_RESULT_AlreadyRevoked, await CertIssuerProc.DoCertRevoke("1000000010user004", "Passw0rd"));
+        }
+
+        [Fact]
+        public async Task ServerIf_MapsAnErrorStatusAndAWrongContentType()
+        {
+            var serverIf = new ServerIf { Url = _url, UrlPathRequest = AppParameter.URLPathRequest };
+
+            _answer = body => (404, "text/html", "not found");
+            Assert.Equal(215, (await serverIf.DoPostApiAsync(SvrOpe.request, "u", "p", "k")).ret);
+
+            _answer = body => (200, "text/plain", "{ \"result\" : \"S000\" , \"CERT\" : \"\" }");
+            Assert.Equal(251, (await serverIf.DoPostApiAsync(SvrOpe.request, "u", "p", "k")).ret);
+        }
+
+        [Fact]
+        public void DoCertInstall_FailsForACertificateOfNoPendingRequest()
+        {
+            // The CA's own certificate: its key belongs to no request made here.
+            var caCert = new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(
+                File.ReadAllBytes(Path.Combine(LocalServerIfTests.Root, "src", "testdata", "ca.crt")));
+
+            Assert.Equal(Ret.ER_CERT_INSTAL_Exception, new CertInstallApi().DoCertInstall(CertUtil.CreateP7b(caCert)));
+        }
+    }
+}
