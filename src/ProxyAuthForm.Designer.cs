@@ -54,6 +54,7 @@ namespace IssueCertApp
             // 
             // proxyServerValueLabel
             // 
+            this.proxyServerValueLabel.AutoSize = true;
             this.proxyServerValueLabel.Location = new System.Drawing.Point(119, 47);
             this.proxyServerValueLabel.Name = "proxyServerValueLabel";
             this.proxyServerValueLabel.Size = new System.Drawing.Size(300, 12);

@@ -65,6 +65,33 @@ namespace IssueCertApp.Tests
         }
 
         [Fact]
+        public void ProxyAuthManager_GetNeedsBothValues_AndClearEmptiesThem()
+        {
+            ProxyAuthManager pam = ProxyAuthManager.GetInstance();
+            try
+            {
+                pam.Set("proxyuser", "");
+                Assert.False(pam.Get(out string userName, out string password));
+                Assert.Null(userName);
+                Assert.Null(password);
+                pam.Set(null, "Proxy-Pass1");
+                Assert.False(pam.Get(out userName, out password));
+
+                pam.Set("proxyuser", "Proxy-Pass1");
+                Assert.True(pam.Get(out userName, out password));
+                Assert.Equal(("proxyuser", "Proxy-Pass1"), (userName, password));
+
+                pam.Clear();
+                Assert.False(pam.Get(out userName, out password));
+                Assert.Null(userName);
+            }
+            finally
+            {
+                pam.Clear();
+            }
+        }
+
+        [Fact]
         public void LogWriter_WritesOnlyWithModeFolderAndFileName()
         {
             string dir = Path.Combine(Path.GetTempPath(), "IssueCertLogTest" + Guid.NewGuid().ToString("N"));
