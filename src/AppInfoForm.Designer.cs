@@ -1,4 +1,3 @@
-
 namespace IssueCertApp
 {
     partial class AppInfoForm

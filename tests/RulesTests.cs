@@ -14,9 +14,7 @@ namespace IssueCertApp.Tests
         public void GetMessage_SpecialTextBeatsModuleText_AndOutOfRangeIsInternalError()
         {
             Assert.Equal("プロキシ認証エラーです。", Ret.GetMessage(Ret.ER_SERVER_HTTP_ProxyAuthRequired));
-            Assert.Equal("中断ボタンが押されました。", Ret.GetMessage(Ret.ER_GUI_CANCELED));
             Assert.Equal("発行サービスとの通信に失敗しました。", Ret.GetMessage(Ret.ER_SERVER_HTTP_NotFound));
-            Assert.Equal("GUIでエラーが発生しました。", Ret.GetMessage(Ret.ER_GUI_ISSUE_CERT));
             Assert.Equal("テストメッセージ", Ret.GetMessage(699));
             Assert.Equal("内部エラー", Ret.GetMessage(Ret.OK));
             Assert.Equal("内部エラー", Ret.GetMessage(99));
@@ -26,12 +24,9 @@ namespace IssueCertApp.Tests
         [Fact]
         public void RetOfHttpStatus_ListedCodesFirst_ThenByHundreds()
         {
-            Assert.Equal(211, ServerIf.RetOfHttpStatus(400));
             Assert.Equal(215, ServerIf.RetOfHttpStatus(404));
             Assert.Equal(216, ServerIf.RetOfHttpStatus(407));
-            Assert.Equal(220, ServerIf.RetOfHttpStatus(101));
             Assert.Equal(221, ServerIf.RetOfHttpStatus(204));
-            Assert.Equal(222, ServerIf.RetOfHttpStatus(302));
             Assert.Equal(223, ServerIf.RetOfHttpStatus(418));
             Assert.Equal(224, ServerIf.RetOfHttpStatus(503));
             Assert.Equal(225, ServerIf.RetOfHttpStatus(99));

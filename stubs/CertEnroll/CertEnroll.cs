@@ -161,12 +161,10 @@ namespace CERTENROLLLib
                     var rsa = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = container });
                     rsa.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)keyPair.Private));
                     rsa.PersistKeyInCsp = true;
-                    // Mono's PrivateKey setter throws PlatformNotSupportedException.
-                    var certificate = new X509Certificate2(raw).CopyWithPrivateKey(rsa);
 
                     var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
                     store.Open(OpenFlags.ReadWrite);
-                    store.Add(certificate);
+                    store.Add(new X509Certificate2(raw));
                     store.Close();
                     PendingRequests.Remove(keyPair);
                     return;
