@@ -99,7 +99,16 @@ namespace CERTENROLLLib
         {
             var generator = new RsaKeyPairGenerator();
             generator.Init(new KeyGenerationParameters(new SecureRandom(), pPrivateKey.Length));
-            pPrivateKey.KeyPair = generator.GenerateKeyPair();
+            // Mono's store attaches the key through BTLS, which pads D, DP, DQ and QInv to fixed
+            // lengths; BoringSSL refuses the padded INTEGERs, so draw again while any is short.
+            RsaPrivateCrtKeyParameters key;
+            do
+            {
+                pPrivateKey.KeyPair = generator.GenerateKeyPair();
+                key = (RsaPrivateCrtKeyParameters)pPrivateKey.KeyPair.Private;
+            }
+            while (key.Exponent.BitLength < pPrivateKey.Length - 8 || key.DP.BitLength < pPrivateKey.Length / 2 - 8
+                || key.DQ.BitLength < pPrivateKey.Length / 2 - 8 || key.QInv.BitLength < pPrivateKey.Length / 2 - 8);
             PrivateKey = pPrivateKey;
         }
     }
