@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
+using System.Web;
 
 namespace IssueCertApp
 {
@@ -100,9 +101,11 @@ namespace IssueCertApp
 
                     // JSON作成
 
+                    // The user's values are escaped as JSON strings, so a quote or a backslash in
+                    // them stays inside the value.
                     string JSON_Data = "{ " +
                         "\"ope\" : \"" + Enum.GetName(typeof(SvrOpe), ope) + "\", " + "\"ver\" : \"" + _verInfo + "\"  " + " , " +
-                        "\"userName\" : \"" + userName + "\" , " + "\"password\" : \"" + password + "\""
+                        "\"userName\" : \"" + HttpUtility.JavaScriptStringEncode(userName) + "\" , " + "\"password\" : \"" + HttpUtility.JavaScriptStringEncode(password) + "\""
                         ;
 
                     // 証明書発行の時のみ公開鍵を付加
@@ -118,7 +121,7 @@ namespace IssueCertApp
                     JSON_Data += " }";
 
                     //ログ出力用に,パスワードを伏せ字にする
-                    string bodyLog = JSON_Data.Replace("\"password\" : \"" + password + "\"", "\"password\" : \"**********\"");
+                    string bodyLog = JSON_Data.Replace("\"password\" : \"" + HttpUtility.JavaScriptStringEncode(password) + "\"", "\"password\" : \"**********\"");
 
                     // The password is masked only when the search text matches JSON_Data exactly,
                     // so the spacing around " : " in the JSON and in the replacement must stay the
@@ -405,11 +408,12 @@ namespace IssueCertApp
                     appLog.Do(LP.E, appLog.MainTextForOutLog);
 
                     // HTTPプロトコルエラーか判定
-                    WebException webex = (WebException)ex.InnerException;
+                    WebException webex = ex.InnerException as WebException;
 
                     // ProtocolError means the server answered with an error status, which is
-                    // mapped the same way as a non-200 response above.
-                    if (webex.Status == WebExceptionStatus.ProtocolError)
+                    // mapped the same way as a non-200 response above. An inner exception that is
+                    // not a WebException goes to the else branch.
+                    if (webex != null && webex.Status == WebExceptionStatus.ProtocolError)
                     {
                         // HTTPプロトコルエラーの場合
 
@@ -444,7 +448,7 @@ namespace IssueCertApp
 
                         appLog.MainTextForOutLog
                             = string.Format("InnerExceptionの例外がプロトコルエラー以外[msg:{0},status:{1}]",
-                                    webex.Message, webex.Status);
+                                    ex.InnerException?.Message, webex?.Status);
 
                         appLog.Do(LP.E, appLog.MainTextForOutLog);
 

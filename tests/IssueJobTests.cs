@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -6,6 +7,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using System.Web.Script.Serialization;
 using CertUtilLib;
 using Xunit;
 
@@ -52,27 +54,23 @@ namespace IssueCertApp.Tests
 
         public void Dispose() => _listener.Close();
 
-        [Fact]
-        public async Task IssueJob_RequestsIssuesAndInstallsTheCertificate()
+        /// <summary>Issues a certificate for the request in the body, as the service does; keeps it in _issued.</summary>
+        private (int, string, string) Issue(string body)
         {
             string caKey = Path.Combine(LocalServerIfTests.Root, "src", "testdata", "ca.key");
             string subject = "C=JP,O=Sample Org for test use only,OU=Sample Service Desk,CN=1000000010user004";
-            _answer = body =>
-            {
-                string request = Regex.Match(body, "\"KCSOSD_PUBLICKEY\" : \"([^\"]*)\"").Groups[1].Value;
-                string cert = CertUtil.CreateP7b(CertUtil.IssueCert(CertUtil.ReadPrivateKeyFromFile(caKey), request,
-                    "C=JP,O=Sample Org for test use only,CN=Sample Certificate Authority V2", subject));
-                return (200, "application/json", $"{{ \"result\" : \"S000\" , \"CERT\" : \"{cert}\" }}");
-            };
-            Assert.Equal(0, CertIssuerProc.initialize());
-            CertIssuerProc.serverIf.Url = _url;
+            string request = Regex.Match(body, "\"KCSOSD_PUBLICKEY\" : \"([^\"]*)\"").Groups[1].Value;
+            _issued = CertUtil.CreateP7b(CertUtil.IssueCert(CertUtil.ReadPrivateKeyFromFile(caKey), request,
+                "C=JP,O=Sample Org for test use only,CN=Sample Certificate Authority V2", subject));
+            return (200, "application/json", $"{{ \"result\" : \"S000\" , \"CERT\" : \"{_issued}\" }}");
+        }
+        private string _issued;
 
-            Assert.Equal(0, CertIssuerProc.DoCreateCertRequest(AppParameter.Algorithm, AppParameter.KeyLength));
-            Assert.Equal(0, await CertIssuerProc.DoCertRequest("1000000010user004", "Passw0rd"));
-            Assert.Equal(0, CertIssuerProc.DoCertInstall());
-
+        /// <summary>Finds the certificate last issued in the user's My store, checks it and removes it.</summary>
+        private void RemoveInstalled()
+        {
             var issued = new X509Certificate2(new Org.BouncyCastle.X509.X509CertificateParser()
-                .ReadCertificate(Convert.FromBase64String(CertIssuerProc.svrResponse.CERT)).GetEncoded());
+                .ReadCertificate(Convert.FromBase64String(_issued)).GetEncoded());
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadWrite);
             try
@@ -89,6 +87,23 @@ namespace IssueCertApp.Tests
         }
 
         [Fact]
+        public async Task IssueJob_RequestsIssuesAndInstallsTheCertificate()
+        {
+            string sent = null;
+            _answer = body => { sent = body; return Issue(body); };
+            Assert.Equal(0, CertIssuerProc.initialize());
+            CertIssuerProc.serverIf.Url = _url;
+
+            Assert.Equal(0, CertIssuerProc.DoCreateCertRequest(AppParameter.Algorithm, AppParameter.KeyLength));
+            // A password may hold any symbol but the space: the request stays JSON with it.
+            Assert.Equal(0, await CertIssuerProc.DoCertRequest("1000000010user004", "Pass\"w0rd\\"));
+            Assert.Equal("Pass\"w0rd\\", new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(sent)["password"]);
+            Assert.Equal(0, CertIssuerProc.DoCertInstall());
+            Assert.Equal(_issued, CertIssuerProc.svrResponse.CERT);
+            RemoveInstalled();
+        }
+
+        [Fact]
         public async Task RevokeJob_ReturnsTheServersCode()
         {
             _answer = body => (200, "application/json", "{ \"result\" : \"E203\" }");
@@ -99,7 +114,7 @@ namespace IssueCertApp.Tests
         }
 
         [Fact]
-        public async Task ServerIf_MapsAnErrorStatusAndAWrongContentType()
+        public async Task ServerIf_MapsAnErrorStatusAWrongContentTypeAndARefusedConnection()
         {
             var serverIf = new ServerIf { Url = _url, UrlPathRequest = AppParameter.URLPathRequest };
 
@@ -108,6 +123,9 @@ namespace IssueCertApp.Tests
 
             _answer = body => (200, "text/plain", "{ \"result\" : \"S000\" , \"CERT\" : \"\" }");
             Assert.Equal(251, (await serverIf.DoPostApiAsync(SvrOpe.request, "u", "p", "k")).ret);
+
+            _listener.Close();
+            Assert.Equal((int)ServerIfErr.ERR_EXCEPTION, (await serverIf.DoPostApiAsync(SvrOpe.request, "u", "p", "k")).ret);
         }
 
         [Fact]
