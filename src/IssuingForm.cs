@@ -707,6 +707,16 @@ namespace IssueCertApp
                     }
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
+                    // 処理中断
+                    ret = retNow = SubCheckCancel(appLog, MsgBase, cancelToken);
+                    if (retNow != AppUtil.EC_OK)
+                    {
+                        // A cancel during the install has already been reported to the user, so
+                        // the installed certificate is revoked as after the issue.
+                        ret = await SubRevokCert(appLog, MsgBase);
+                        return;
+                    }
+
                     // The only path that sets STAGE_COMPLETED, which lets ControlProgress reach
                     // 100 and return EC_OK.
                     this._stage = STAGE_COMPLETED;

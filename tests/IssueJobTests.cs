@@ -6,16 +6,18 @@ using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;
+using System.Windows.Forms;
 using CertUtilLib;
 using Xunit;
 
 namespace IssueCertApp.Tests
 {
     /// <summary>
-    /// The issue and revoke jobs through CertIssuerProc, against an HttpListener on 127.0.0.1
-    /// that plays the issuing service.
+    /// The issue and revoke jobs through CertIssuerProc, and the cancel job through IssuingForm,
+    /// against an HttpListener on 127.0.0.1 that plays the issuing service.
     /// </summary>
     public class IssueJobTests : IDisposable
     {
@@ -100,6 +102,57 @@ namespace IssueCertApp.Tests
             Assert.Equal("Pass\"w0rd\\", new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(sent)["password"]);
             Assert.Equal(0, CertIssuerProc.DoCertInstall());
             Assert.Equal(_issued, CertIssuerProc.svrResponse.CERT);
+            RemoveInstalled();
+        }
+
+        /// <summary>Presses 中断 while the certificate is being installed, then installs it.</summary>
+        private class InstallCancelledOnTheWay : ICertInstallApi
+        {
+            public Form Form;
+            public int DoCertInstall(in string certResponce)
+            {
+                Form.Invoke(new Action(() => ((Button)Form.Controls["interruptButton"]).PerformClick()));
+                Thread.Sleep(500);  // the progress task sees the cancel meanwhile
+                return new CertInstallApi().DoCertInstall(certResponce);
+            }
+        }
+
+        /// <summary>
+        /// Brings the form's awaits back to its thread, as under Application.Run. Mono's own
+        /// context posts through a control of the first thread that used it, another test's.
+        /// </summary>
+        private class FormContext : SynchronizationContext
+        {
+            private readonly Control _form;
+            public FormContext(Control form) { _form = form; }
+            public override void Post(SendOrPostCallback d, object state) => _form.BeginInvoke(d, state);
+        }
+
+        [Fact]
+        public void CancelJob_DuringTheInstall_RevokesTheCertificate()
+        {
+            var revoked = new ManualResetEventSlim();
+            _answer = body =>
+            {
+                if (!body.Contains("\"revoke\"")) return Issue(body);
+                revoked.Set();
+                return (200, "application/json", "{ \"result\" : \"S000\" }");
+            };
+            Assert.Equal(0, CertIssuerProc.initialize());
+            CertIssuerProc.serverIf.Url = _url;
+            var shown = new List<string>();
+            using (var main = new MainForm())
+            using (var issuing = new IssuingForm("1000000010user004", "Passw0rd", main))
+            using (MainFormTests.ClosingConfirmForms(shown))
+            {
+                CertIssuerProc.certInstallApi = new InstallCancelledOnTheWay { Form = issuing };
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                SynchronizationContext.SetSynchronizationContext(new FormContext(issuing));
+                UIUtil.ShowDialogCenter(issuing, main);
+            }
+
+            Assert.Equal(new[] { "中断ボタンが押されました。\n（エラーコード401）" }, shown);
+            Assert.True(revoked.Wait(10000));
             RemoveInstalled();
         }
 

@@ -7,27 +7,33 @@ namespace IssueCertApp.Tests
     /// <summary>Needs a display (xvfb-run).</summary>
     public class MainFormTests
     {
+        /// <summary>Closes each modal ConfirmForm once it is up and notes its message.</summary>
+        internal static Timer ClosingConfirmForms(List<string> shown)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open is ConfirmForm dialog)
+                    {
+                        shown.Add(dialog.Controls["messageLabel"].Text);
+                        dialog.Close();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
         [Fact]
         public void ContractorBox_RejectsASymbolWithTheErrorDialog_AndKeepsAlphanumerics()
         {
             var shown = new List<string>();
             using (var form = new MainForm())
-            using (var timer = new Timer { Interval = 100 })
+            using (ClosingConfirmForms(shown))
             {
-                // Closes the modal error dialog and notes its message.
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form open in Application.OpenForms)
-                    {
-                        if (open is ConfirmForm dialog)
-                        {
-                            shown.Add(dialog.Controls["messageLabel"].Text);
-                            dialog.Close();
-                            return;
-                        }
-                    }
-                };
-                timer.Start();
                 var box = (CustomTextBox)form.Controls["contractorTextBox"];
 
                 box.Text = "ab12";
