@@ -140,7 +140,7 @@ namespace IssueCertApp
 
                     // On success the server's own code is returned, not a code from this class.
                     // Only an exception yields 502.
-                    return _svrResponse.ret;
+                    return ret = _svrResponse.ret;
                 }
                 catch (Exception e)
                 {
@@ -255,7 +255,7 @@ namespace IssueCertApp
                     _svrResponse = await serverIf.DoPostApiAsync(SvrOpe.revoke, userName, password, _certRequest, proxyUserName, proxyPassword);
 
                     // ◆Ver20250123.開発次期要件対応
-                    return _svrResponse.ret;
+                    return ret = _svrResponse.ret;
                 }
                 catch (Exception e)
                 {

@@ -76,7 +76,7 @@ namespace IssueCertApp
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} KeyProtection = X509PrivateKeyProtection.XCN_NCRYPT_UI_NO_PROTECTION_FLAG", beforeCode);
-                    rtValue = 307;
+                    rtValue = 308;
                     // With no UI protection, the key is used without a password prompt.
                     prvkey.KeyProtection = CERTENROLLLib.X509PrivateKeyProtection.XCN_NCRYPT_UI_NO_PROTECTION_FLAG;
 

@@ -130,6 +130,7 @@ namespace IssueCertApp
             }
             // モーダル起動（確認画面終了まで戻ってこない）
             UIUtil.ShowDialogCenter(confimForm, this);
+            confimForm.Dispose();
         }
 
         /// <summary>

@@ -179,10 +179,9 @@ namespace IssueCertApp
         {
             try
             {
-                // Mode is set through its field, not the property, so an open writer is not closed
-                // here. Deleting a file that is still held open can fail, and that failure is
-                // ignored.
-                _mode = 0;
+                // Setting Mode to zero closes an open writer, so the file is not held open when it
+                // is deleted. A failure to delete is ignored.
+                Mode = 0;
                 File.Delete(Path.Combine(_logDir, _logFileName));
             }
             catch (Exception)

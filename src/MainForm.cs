@@ -374,12 +374,14 @@ namespace IssueCertApp{
                     /* 起動されているタッチキーボードがある場合は終了させる */
                     foreach (Process TouchKeybordProc in Process.GetProcessesByName("TabTip")){
                         TouchKeybordProc.Kill();
+                        TouchKeybordProc.Dispose();
                     }
 
                     /* パスワードテキストボックスにフォーカスを合わせる */
                     passwordTextBox.Focus();
 
                     /* タッチキーボードを起動する */
+                    ScreenKeyboardProcess?.Dispose();
                     ScreenKeyboardProcess = Process.Start(tabTip);
 
 
@@ -520,6 +522,7 @@ namespace IssueCertApp{
                             _forceCloseFlag = true;
                         }
                         Close();
+                        return;
                     }
                     
                     /* 二重起動の確認 */
@@ -538,6 +541,7 @@ namespace IssueCertApp{
                             _forceCloseFlag = true;
                         }
                         Close();
+                        return;
                     }
 
                     /* 文字テキストボックスの最大文字数を設定 */
@@ -567,7 +571,7 @@ namespace IssueCertApp{
                         Close();
                         // This message box is shown after Close, and then the application is told
                         // to exit.
-                        MessageBox.Show("", "アプリケーションの初期化でエラーが発生しました", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("アプリケーションの初期化でエラーが発生しました", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         Application.Exit();
                     }
                 }catch(Exception ex){

@@ -76,6 +76,7 @@ namespace IssueCertApp
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.Name = "YesNoForm";
             this.Text = "確認";
+            this.Load += new System.EventHandler(this.YesNoForm_Load);
             this.ResumeLayout(false);
 
         }
