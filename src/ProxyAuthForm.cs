@@ -25,11 +25,8 @@ namespace IssueCertApp
                     using (ConfirmForm confirmForm = new ConfirmForm())
                     {
                         confirmForm.Text = "エラー";
-                        string text = "プロキシユーザ名が入力されていません。";
-                        confirmForm.SetMessage(in text);
-                        var confirmbox = confirmForm as Form;
-                        var _this=this as Form;
-                        UIUtil.ShowDialogCenter(in confirmbox, in _this);
+                        confirmForm.SetMessage("プロキシユーザ名が入力されていません。");
+                        UIUtil.ShowDialogCenter(confirmForm, this);
                         return;
                     }
                 }
@@ -38,11 +35,8 @@ namespace IssueCertApp
                     using (ConfirmForm confirmForm = new ConfirmForm())
                     {
                         confirmForm.Text = "エラー";
-                        string text = "プロキシパスワードが入力されていません。";
-                        confirmForm.SetMessage(in text);
-                        var confirmbox = confirmForm as Form;
-                        var _this = this as Form;
-                        UIUtil.ShowDialogCenter(in confirmbox, in _this);
+                        confirmForm.SetMessage("プロキシパスワードが入力されていません。");
+                        UIUtil.ShowDialogCenter(confirmForm, this);
                         return;
                     }
                 }

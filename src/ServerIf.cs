@@ -510,7 +510,7 @@ namespace IssueCertApp
                 default:
                     // Integer division truncates, e.g. 503 / 100 = 5, then 5 * 100 = 500; a
                     // negative status gives 0, which maps to ERR_STAT_UNKN.
-                    switch ((int)(httpStatus / 100) * 100)
+                    switch (httpStatus / 100 * 100)
                     {
                         case 100:
                             return (int)ServerIfErr.ERR_STAT_100S;
