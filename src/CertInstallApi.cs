@@ -27,20 +27,20 @@ namespace IssueCertApp
                 // rtValue is moved to the code of each step before that step runs. Any exception
                 // is reported as 348, and the code of the failed step appears only in the log
                 // text.
-                int rtValue = 331;
+                int rtValue = Ret.ER_CERT_INSTALL;
                 string beforeCode = "";
                 try
                 {   // インストール処理2
                     beforeCode = "証明書インストール";
                     appLog.MainTextForOutLog = string.Format("{0} CX509Enrollmentインスタンス生成", beforeCode);
-                    rtValue = 332;
+                    rtValue = Ret.ER_CERT_INSTALL_EN_Create;
                     // new on the interop type creates the CertEnroll COM class that the type
                     // names, so no registered ProgID is needed.
                     CERTENROLLLib.CX509Enrollment _enrollment = new CERTENROLLLib.CX509Enrollment();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} Initialize(X509CertificateEnrollmentContext.ContextUser)", beforeCode);
-                    rtValue = 333;
+                    rtValue = Ret.ER_CERT_INSTALL_EN_Initialize;
                     // The user context matches the context the request was built with in
                     // CreateCertRequestApi. The response has to be installed in that same context
                     // to pair with the stored private key.
@@ -49,14 +49,14 @@ namespace IssueCertApp
 
                     appLog.MainTextForOutLog = string.Format("{0} InstallResponse(InstallResponseRestrictionFlags.AllowNone,certResponce, EncodingType.XCN_CRYPT_STRING_BASE64, \"\")"
                                                                 , beforeCode);
-                    rtValue = 334;
+                    rtValue = Ret.ER_CERT_INSTALL_EN_Install;
                     // certResponce must be Base64. AllowNone rejects a response that has no
                     // matching pending request, and the empty string is passed as the password
                     // argument.
                     _enrollment.InstallResponse(CERTENROLLLib.InstallResponseRestrictionFlags.AllowNone, certResponce, CERTENROLLLib.EncodingType.XCN_CRYPT_STRING_BASE64, "");
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
-                    return rtValue = 0;
+                    return rtValue = Ret.OK;
                 }
                 catch (Exception e)
                 {
@@ -66,7 +66,7 @@ namespace IssueCertApp
                     appLog.Do(LP.E, appLog.MainTextForOutLog);
                     appLog.MainTextForOutLog = "";
 
-                    return rtValue = 348;
+                    return rtValue = Ret.ER_CERT_INSTAL_Exception;
                 }
                 finally
                 {
@@ -88,22 +88,22 @@ namespace IssueCertApp
             {   // ErrorCodeに重複を持たせないようにするのが望ましい
                 // The codes 331 to 348 belong to this class only. They do not overlap the 30x
                 // codes of CreateCertRequestApi or the 50x codes of CertIssuerProc.
-                case 0:
+                case Ret.OK:
                     log = "処理成功";
                     break;
-                case 331:
+                case Ret.ER_CERT_INSTALL:
                     log = "証明書インストール代表コード";
                     break;
-                case 332:
+                case Ret.ER_CERT_INSTALL_EN_Create:
                     log = "CX509Enrollmentインスタンス生成のエラー";
                     break;
-                case 333:
+                case Ret.ER_CERT_INSTALL_EN_Initialize:
                     log = "CX509Enrollmentインスタンスイニシャライズのエラー";
                     break;
-                case 334:
+                case Ret.ER_CERT_INSTALL_EN_Install:
                     log = "証明書インストールのエラー";
                     break;
-                case 348:
+                case Ret.ER_CERT_INSTAL_Exception:
                     log = "処理例外発生";
                     break;
                 default:

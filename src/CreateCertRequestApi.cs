@@ -32,43 +32,43 @@ namespace IssueCertApp
                 certRequest = "";
                 // Each step sets rtValue before it runs, but the caller still receives 328 for any
                 // exception. The step code is visible only in the logged text.
-                int rtValue = 301;
+                int rtValue = Ret.ER_CERT_REQUEST;
                 string beforeCode = "";
                 try
                 {   // 鍵ペア属性 セット
                     beforeCode = "鍵ペア属性セット";
                     appLog.MainTextForOutLog = string.Format("{0} CX509PrivateKeyインスタンス生成", beforeCode);
-                    rtValue = 302;
+                    rtValue = Ret.ER_CERT_REQUEST_KP_Create;
                     CERTENROLLLib.CX509PrivateKey prvkey = new CERTENROLLLib.CX509PrivateKey();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} ProviderName={1}", beforeCode, PARAM_CX509PrivateKey_ProviderName);
-                    rtValue = 303;
+                    rtValue = Ret.ER_CERT_REQUEST_KP_ProviderName;
                     prvkey.ProviderName = PARAM_CX509PrivateKey_ProviderName;
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} ProviderType=X509ProviderType.XCN_PROV_RSA_AES", beforeCode);
-                    rtValue = 304;
+                    rtValue = Ret.ER_CERT_REQUEST_KP_ProviderType;
                     prvkey.ProviderType = CERTENROLLLib.X509ProviderType.XCN_PROV_RSA_AES;
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
 
                     appLog.MainTextForOutLog = string.Format("{0} KeySpec=X509KeySpec.XCN_AT_KEYEXCHANGE", beforeCode);
-                    rtValue = 305;                                 // キー仕様
+                    rtValue = Ret.ER_CERT_REQUEST_KP_KeySpec;                                 // キー仕様
                     // A key-exchange key spec allows the key to be used for both encryption and
                     // signing under this provider.
                     prvkey.KeySpec = CERTENROLLLib.X509KeySpec.XCN_AT_KEYEXCHANGE;
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} Length={1}", beforeCode, keyLength);
-                    rtValue = 306;
+                    rtValue = Ret.ER_CERT_REQUEST_KP_Length;
                     // The key length comes in as a long and is narrowed here. For example, 2048
                     // from AppParameter fits in an int unchanged.
                     prvkey.Length = (int)keyLength;             // プロバイダ依存
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} ExportPolicy = X509PrivateKeyExportFlags.XCN_NCRYPT_ALLOW_EXPORT_NONE", beforeCode);
-                    rtValue = 307;
+                    rtValue = Ret.ER_CERT_REQUEST_KP_ExportPolicy;
                     // With ALLOW_EXPORT_NONE the private key cannot be exported from the store
                     // after it is created.
                     prvkey.ExportPolicy = CERTENROLLLib.X509PrivateKeyExportFlags.XCN_NCRYPT_ALLOW_EXPORT_NONE;
@@ -76,14 +76,14 @@ namespace IssueCertApp
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} KeyProtection = X509PrivateKeyProtection.XCN_NCRYPT_UI_NO_PROTECTION_FLAG", beforeCode);
-                    rtValue = 308;
+                    rtValue = Ret.ER_CERT_REQUEST_KP_KeyProtection;
                     // With no UI protection, the key is used without a password prompt.
                     prvkey.KeyProtection = CERTENROLLLib.X509PrivateKeyProtection.XCN_NCRYPT_UI_NO_PROTECTION_FLAG;
 
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} MachineContext = false", beforeCode);
-                    rtValue = 309;  // ﾏｼﾝ証明書(true/ﾕｰｻﾞ証明書(false)
+                    rtValue = Ret.ER_CERT_REQUEST_KP_MachineContext;  // ﾏｼﾝ証明書(true/ﾕｰｻﾞ証明書(false)
                     // The key must be in the user context to match ContextUser in
                     // InitializeFromPrivateKey and in CertInstallApi.
                     prvkey.MachineContext = false;              // ﾕｰｻﾞｰ証明書
@@ -95,12 +95,12 @@ namespace IssueCertApp
                     beforeCode = "発行要求作成初期処理";
                     appLog.MainTextForOutLog = string.Format("{0} CX509CertificateRequestPkcs10インスタンス生成", beforeCode);
 
-                    rtValue = 310;
+                    rtValue = Ret.ER_CERT_REQUEST_RQ_Create;
                     CERTENROLLLib.CX509CertificateRequestPkcs10 request = new CERTENROLLLib.CX509CertificateRequestPkcs10();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} InitializeFromPrivateKey( X509CertificateEnrollmentContext.ContextUser, prvkey)", beforeCode);
-                    rtValue = 311;
+                    rtValue = Ret.ER_CERT_REQUEST_RQ_Initialize;
                     // The key pair is actually generated here, from the settings above. The
                     // properties must be set before this call.
                     request.InitializeFromPrivateKey(CERTENROLLLib.X509CertificateEnrollmentContext.ContextUser, prvkey, "");
@@ -111,20 +111,20 @@ namespace IssueCertApp
                     beforeCode = "所有者名生成";
                     appLog.MainTextForOutLog = string.Format("{0} CX500DistinguishedNameインスタンス生成", beforeCode);
 
-                    rtValue = 312;
+                    rtValue = Ret.ER_CERT_REQUEST_SJ_Create;
                     CERTENROLLLib.CX500DistinguishedName subject = new CERTENROLLLib.CX500DistinguishedName();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} Encode(CN = \"OneStep Requestor\", X500NameFlags.XCN_CERT_NAME_STR_NONE)", beforeCode);
 
-                    rtValue = 313;
+                    rtValue = Ret.ER_CERT_REQUEST_SJ_Encode;
                     ((CERTENROLLLib.IX500DistinguishedName)subject).Encode("CN = \"OneStep Requestor\"", CERTENROLLLib.X500NameFlags.XCN_CERT_NAME_STR_NONE);
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
 
                     appLog.MainTextForOutLog = string.Format("{0} request.Subject = subject", beforeCode);
 
-                    rtValue = 314;
+                    rtValue = Ret.ER_CERT_REQUEST_RQ_Subject;
                     // The subject must be set before InitializeFromRequest, so that it goes into
                     // the encoded request.
                     request.Subject = subject;
@@ -135,27 +135,27 @@ namespace IssueCertApp
                     beforeCode = "証明書発行要求生成";
                     appLog.MainTextForOutLog = string.Format("{0} CX509Enrollmentインスタンス生成", beforeCode);
 
-                    rtValue = 315;
+                    rtValue = Ret.ER_CERT_REQUEST_EN_Create;
                     CERTENROLLLib.CX509Enrollment enrollment = new CERTENROLLLib.CX509Enrollment();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
 
                     appLog.MainTextForOutLog = string.Format("{0} InitializeFromRequest(request)", beforeCode);
 
-                    rtValue = 316;
+                    rtValue = Ret.ER_CERT_REQUEST_EN_Initialize;
                     enrollment.InitializeFromRequest(request);
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
 
                     appLog.MainTextForOutLog = string.Format("{0} CreateRequest(EncodingType.XCN_CRYPT_string_BASE64)", beforeCode);
 
-                    rtValue = 317;
+                    rtValue = Ret.ER_CERT_REQUEST_EN_CreateRequest;
                     // CreateRequest also leaves a pending request in the user store.
                     // InstallResponse later matches the returned certificate against it.
                     certRequest = enrollment.CreateRequest(CERTENROLLLib.EncodingType.XCN_CRYPT_STRING_BASE64);
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
-                    return rtValue = 0;
+                    return rtValue = Ret.OK;
                 }
                 catch (Exception e)
                 {
@@ -163,7 +163,7 @@ namespace IssueCertApp
                     appLog.Do(LP.E, appLog.MainTextForOutLog);
                     appLog.MainTextForOutLog = "";
 
-                    return rtValue = 328;
+                    return rtValue = Ret.ER_CERT_REQUEST_Exception;
                 }
                 finally
                 {
@@ -183,66 +183,66 @@ namespace IssueCertApp
             string log;
             switch (CertRequestErr)
             {   // ErrorCodeに重複を持たせないようにするのが望ましい
-                case 0:
+                case Ret.OK:
                     log = "処理成功";
                     break;
-                case 301:
+                case Ret.ER_CERT_REQUEST:
                     log = "発行要求生成代表コード";
                     break;
-                case 302:
+                case Ret.ER_CERT_REQUEST_KP_Create:
                     log = "CX509PrivateKeyインスタンス生成のエラー";
                     break;
-                case 303:
+                case Ret.ER_CERT_REQUEST_KP_ProviderName:
                     log = "プロバイダ名設定のエラー";
                     break;
-                case 304:
+                case Ret.ER_CERT_REQUEST_KP_ProviderType:
                     log = "プロバイダタイプ設定のエラー";
                     break;
-                case 305:
+                case Ret.ER_CERT_REQUEST_KP_KeySpec:
                     log = "鍵仕様設定のエラー";
                     break;
-                case 306:
+                case Ret.ER_CERT_REQUEST_KP_Length:
                     log = "鍵長設定のエラー";
                     break;
-                case 307:
+                case Ret.ER_CERT_REQUEST_KP_ExportPolicy:
                     log = "ExportPolicyのエラー";
                     break;
-                case 308:
+                case Ret.ER_CERT_REQUEST_KP_KeyProtection:
                     log = "KeyProtectionのエラー";
                     break;
-                case 309:
+                case Ret.ER_CERT_REQUEST_KP_MachineContext:
                     log = "MachineContextのエラー";
                     break;
 
-                case 310:
+                case Ret.ER_CERT_REQUEST_RQ_Create:
                     log = "CX509CertificateRequestPkcs10インスタンス生成のエラー";
                     break;
-                case 311:
+                case Ret.ER_CERT_REQUEST_RQ_Initialize:
                     log = "InitializeFromPrivateKeyのエラー";
                     break;
 
-                case 312:
+                case Ret.ER_CERT_REQUEST_SJ_Create:
                     log = "CX500DistinguishedNameインスタンス生成のエラー";
                     break;
-                case 313:
+                case Ret.ER_CERT_REQUEST_SJ_Encode:
                     log = "Encode（CN, X500NameFlags）のエラー";
                     break;
 
-                case 314:
+                case Ret.ER_CERT_REQUEST_RQ_Subject:
                     log = "Encode（Subject）のエラー";
                     break;
 
-                case 315:
+                case Ret.ER_CERT_REQUEST_EN_Create:
                     log = "CX509Enrollmentインスタンス生成のエラー";
                     break;
-                case 316:
+                case Ret.ER_CERT_REQUEST_EN_Initialize:
                     log = "InitializeFromRequestのエラー";
                     break;
-                case 317:
+                case Ret.ER_CERT_REQUEST_EN_CreateRequest:
                     log = "CreateRequestのエラー";
                     break;
 
-                case 328:
+                case Ret.ER_CERT_REQUEST_Exception:
                     log = "処理例外発生";
                     break;
                 default:

@@ -544,13 +544,13 @@ namespace IssueCertApp
             // the callers to clear the cache.
             switch(ret)
             {
-                case 231:
-                case 232:
-                case 233:
-                case 234:
-                case 235:
-                case 236:
-                case 251:
+                case Ret.ER_SERVER_RESULT_WrongPwd:
+                case Ret.ER_SERVER_RESULT_AuthErr:
+                case Ret.ER_SERVER_RESULT_InternalErr:
+                case Ret.ER_SERVER_RESULT_NoCert:
+                case Ret.ER_SERVER_RESULT_AlreadyRevoked:
+                case Ret.ER_SERVER_RESULT_Other:
+                case Ret.ER_SERVER_HEADER_INV_CONTENTS_TYPE:
                     return true;
                 default:
                     return false;

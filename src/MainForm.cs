@@ -231,7 +231,7 @@ namespace IssueCertApp{
             using(AppLog logobj = new AppLog($"contractorTextBox TextChanged[{Name}]")){
                 try{
                     /* 入力文字の種別、文字列長のチェック処理 */
-                    CustomTextBoxChanged(contractorTextBox, InputScopeNameValue.AlphanumericHalfWidth, 10,
+                    CustomTextBoxChanged(contractorTextBox, InputScopeNameValue.AlphanumericHalfWidth, UIUtil.MAX_LEN_CONTRACTOR,
                                                             "ご契約者番号は英数字のみです。", "ご契約者番号は10文字までです。");
                 }catch(Exception ex){
                     logobj.Do(LP.E, $" TextChangedイベントの処理で例外が発生しました [ {ex} ]");
@@ -267,7 +267,7 @@ namespace IssueCertApp{
             using(AppLog logobj = new AppLog($"userIdTextBox TextChanged[{Name}]")){
                 try{
                     /* 入力文字の種別、文字列長のチェック処理 */
-                    CustomTextBoxChanged(userIdTextBox, InputScopeNameValue.AlphanumericHalfWidth, 16,
+                    CustomTextBoxChanged(userIdTextBox, InputScopeNameValue.AlphanumericHalfWidth, UIUtil.MAX_LEN_USERID,
                                                         "利用者IDは英数字のみです。", "利用者IDは16文字までです。");
                 }catch(Exception ex){
                     logobj.Do(LP.E, $" TextChangedイベントの処理で例外が発生しました [ {ex} ]");
@@ -301,7 +301,7 @@ namespace IssueCertApp{
             using(AppLog logobj = new AppLog($"passwordTextBox TextChanged[{Name}]")){
                 try{
                     /* 入力文字の種別、文字列長のチェック処理 */
-                    CustomTextBoxChanged(passwordTextBox, InputScopeNameValue.Password, 20,
+                    CustomTextBoxChanged(passwordTextBox, InputScopeNameValue.Password, UIUtil.MAX_LEN_PASSWORD,
                                                         "パスワードはスペース以外の英数記号文字です。", "パスワードは20文字までです。");
 
                 }catch(Exception ex){

@@ -440,7 +440,7 @@ namespace IssueCertApp
             };
         /// <summary>
         /// The keys are codes, so each one must be unique, or the initializer throws when the type
-        /// loads. The literal keys 650 and 651 equal ER_TEST_SPECIAL1 and ER_TEST_SPECIAL2.
+        /// loads.
         /// </summary>
         private static readonly System.Collections.Generic.Dictionary<Int32, string> SpecialMessageTable = new System.Collections.Generic.Dictionary<Int32, string>
             {
@@ -450,8 +450,8 @@ namespace IssueCertApp
 
                 {Ret.ER_SERVER_HTTP_ProxyAuthRequired, "プロキシ認証エラーです。" },
 
-                {650, "特殊メッセージ１" },
-                {651, "特殊メッセージ２" }
+                {Ret.ER_TEST_SPECIAL1, "特殊メッセージ１" },
+                {Ret.ER_TEST_SPECIAL2, "特殊メッセージ２" }
             };
     }
 }

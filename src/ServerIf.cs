@@ -12,8 +12,8 @@ namespace IssueCertApp
 {
     /// <summary>
     /// Posts a request or revoke operation as JSON to the certificate server. The result's ret
-    /// holds a ServerIfErr value or the literal 251, and failures inside the request are returned
-    /// as codes rather than thrown.
+    /// holds a ServerIfErr value or Ret.ER_SERVER_HEADER_INV_CONTENTS_TYPE, and failures inside the
+    /// request are returned as codes rather than thrown.
     /// </summary>
     public class ServerIf : IServerIf
     {
@@ -322,12 +322,12 @@ namespace IssueCertApp
                          tp.Count());
 
                     // GetValues throws when Content-Type is absent, and that case ends in the
-                    // general catch as ERR_EXCEPTION. 251 is returned only for a count other than
-                    // one or a non-JSON type.
+                    // general catch as ERR_EXCEPTION. ER_SERVER_HEADER_INV_CONTENTS_TYPE is
+                    // returned only for a count other than one or a non-JSON type.
                     if (tp.Count() != 1)
                     {
                         appLog.MainTextForOutLog += " ヘッダ内のContent-Typeの数が不正です。 期待値[1]";
-                        svrResponse.ret = 251;
+                        svrResponse.ret = Ret.ER_SERVER_HEADER_INV_CONTENTS_TYPE;
                         return svrResponse;
                     }
 
@@ -337,7 +337,7 @@ namespace IssueCertApp
                     if (tp.First().StartsWith("application/json") == false)
                     {
                         appLog.MainTextForOutLog += " Content-Typeが不適切です。 期待値[application/json]";
-                        svrResponse.ret = 251;
+                        svrResponse.ret = Ret.ER_SERVER_HEADER_INV_CONTENTS_TYPE;
                         return svrResponse;
                     }
 
