@@ -12,7 +12,7 @@ namespace IssueCertApp
         {
             // Every step is logged through this scope. An exception from InitializeComponent is
             // only logged, so the form can still open with controls missing.
-            using (var logger = new AppLog($"Form[{Name}]", ".ctor"))
+            using (var logger = new AppLog($"Form[{Name}]"))
             {
                 try
                 {
@@ -36,7 +36,7 @@ namespace IssueCertApp
         /// </remarks>
         private void AppInfoForm_Load(object sender, EventArgs e)
         {
-            using (var logger = new AppLog($"Form Load[{Name}]", "AppInfoForm_Load"))
+            using (var logger = new AppLog($"Form Load[{Name}]"))
             {
                 try
                 {
@@ -71,7 +71,7 @@ namespace IssueCertApp
         {
             // The designer wires this handler to both the OK button and a click on the form
             // itself. Because ControlBox is false, closing happens only through these.
-            using (var logger = new AppLog($"confirmButton Click[{Name}]", "ConfirmButton_Click"))
+            using (var logger = new AppLog($"confirmButton Click[{Name}]"))
             {
                 try
                 {

@@ -16,7 +16,7 @@ namespace IssueCertApp
 
         private void okButton_Click(object sender, EventArgs e)
         {
-            using (new AppLog($"okButton Click[{Name}]", "okButton_Click"))
+            using (new AppLog($"okButton Click[{Name}]"))
             {
                 // An empty user name or an empty password shows an error box centred on this
                 // dialog and returns. The dialog stays open with no DialogResult set.
@@ -54,7 +54,7 @@ namespace IssueCertApp
         /// </summary>
         public void SetProxy(in string proxy)
         {
-            using (new AppLog($"SetProxy[{Name}],proxy[{proxy}]", "SetProxy"))
+            using (new AppLog($"SetProxy[{Name}],proxy[{proxy}]"))
             {
                 proxyServerValueLabel.Text = proxy;
             }
@@ -62,7 +62,7 @@ namespace IssueCertApp
 
         private void cancelButton_Click(object sender, EventArgs e)
         {
-            using (new AppLog($"cancelButton Click[{Name}]", "cancelButton_Click"))
+            using (new AppLog($"cancelButton Click[{Name}]"))
             {
                 DialogResult = DialogResult.Cancel;
                 Close();

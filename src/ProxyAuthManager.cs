@@ -44,7 +44,7 @@ namespace IssueCertApp
         {
             // The single instance is created when the type initialises, so this method only logs
             // the call and returns it.
-            using (new AppLog($"引数なし", "GetInstance"))
+            using (new AppLog("引数なし"))
             {
                 return _instance;
             }
@@ -77,7 +77,7 @@ namespace IssueCertApp
         {
             // The user name is logged as plain text; only the password passes through
             // ConvPassword.
-            using (var logger = new AppLog($"userName[{userName}],password[{ConvPassword(password)}]", "Set"))
+            using (var logger = new AppLog($"userName[{userName}],password[{ConvPassword(password)}]"))
             {
                 logger.MainTextForOutLog = "プロキシ認証情報設定";
                 _userName = userName;
@@ -91,7 +91,7 @@ namespace IssueCertApp
         /// </summary>
         public bool Get(out string userName, out string password)
         {
-            using (var logger = new AppLog($"INPUT引数なし", "Get"))
+            using (var logger = new AppLog("INPUT引数なし"))
             {
                 logger.MainTextForOutLog = "プロキシ認証情報取得";
                 // Get succeeds only if both values are non-empty. On failure both out values are
@@ -118,7 +118,7 @@ namespace IssueCertApp
         /// </summary>
         public void Clear()
         {
-            using (var logger = new AppLog($"引数なし", "Clear"))
+            using (var logger = new AppLog("引数なし"))
             {
                 logger.MainTextForOutLog = "プロキシ認証情報クリア";
                 // Clear empties only the credentials. ProxyUri is left as it is.
