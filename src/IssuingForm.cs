@@ -120,13 +120,13 @@ namespace IssueCertApp
             ConfirmForm confimForm = new ConfirmForm();
             if (ret == AppUtil.EC_OK)
             {
-                confimForm.Text = "完了";
-                confimForm.SetMessage("電子証明書の取得（更新）が成功しました。");
+                confimForm.Text = UIMessage.CONFFORM_TITLE_COMPLETE;
+                confimForm.SetMessage(UIMessage.CONFFORM_MSG_COMPLETE_ISSUE_CERT);
             }
             else
             {
-                confimForm.Text = "エラー";
-                confimForm.SetMessage($"{Ret.GetMessage(ret)}\n（エラーコード{ret}）");
+                confimForm.Text = UIMessage.CONFFORM_TITLE_ERROR;
+                confimForm.SetMessage(string.Format(UIMessage.CONFFORM_MSG_FAILED_ISSUE_CERT, Ret.GetMessage(ret), ret));
             }
             // モーダル起動（確認画面終了まで戻ってこない）
             UIUtil.ShowDialogCenter(confimForm, this);

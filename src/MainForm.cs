@@ -122,7 +122,7 @@ namespace IssueCertApp{
                     // dialog.
                     if( _forceCloseFlag ){ return; }
                     using (YesNoForm dlg = new YesNoForm()){
-                        dlg.SetMessage("アプリケーションを終了しますか。");
+                        dlg.SetMessage(UIMessage.YNFORM_MSG_CLOSE_APP);
                         // Closing is cancelled only when the dialog returns Cancel. Any other
                         // result lets the form close.
                         if (UIUtil.ShowDialogCenter(dlg, this) == DialogResult.Cancel) e.Cancel = true;
@@ -176,22 +176,22 @@ namespace IssueCertApp{
                     logobj.MainTextForOutLog += $" logToolStripMenuItem.Checked[{logToolStripMenuItem.Checked}]";
                     using (YesNoForm dlg = new YesNoForm()){
                         if (!logToolStripMenuItem.Checked){
-                            dlg.SetMessage("デバッグログを出力しますか。");
+                            dlg.SetMessage(UIMessage.YNFORM_MSG_START_LOG);
                             if (UIUtil.ShowDialogCenter(dlg, this) == DialogResult.OK){
                                 /* デバッグログありがチェックされていない場合 */
                                 LogWriter.Mode = 1;                     /* デバッグログを出力する */
                                 logToolStripMenuItem.Checked = true; /* デバッグログありのチェックを入れる */
                                 // The title shows that logging is active. The other branch
                                 // restores the default title.
-                                Text = "電子証明書の取得（更新）【ログ出力中】";
+                                Text = UIMessage.MAINFORM_TITLE_IN_LOGGING;
                             }
                         }else{
-                            dlg.SetMessage("デバッグログを停止しますか。");
+                            dlg.SetMessage(UIMessage.YNFORM_MSG_STOP_LOG);
                             if (UIUtil.ShowDialogCenter(dlg, this) == DialogResult.OK){
                                 /* デバッグログありがチェックされている場合 */
                                 LogWriter.Mode = 0;                     /* デバッグログを出力しない */
                                 logToolStripMenuItem.Checked = false;   /* デバッグログありのチェックをはずす */
-                                Text = "電子証明書の取得（更新）";
+                                Text = UIMessage.MAINFORM_TITLE_NORMAL;
                             }
                         }
                     }                 
@@ -232,7 +232,7 @@ namespace IssueCertApp{
                 try{
                     /* 入力文字の種別、文字列長のチェック処理 */
                     CustomTextBoxChanged(contractorTextBox, InputScopeNameValue.AlphanumericHalfWidth, UIUtil.MAX_LEN_CONTRACTOR,
-                                                            "ご契約者番号は英数字のみです。", "ご契約者番号は10文字までです。");
+                                                            UIMessage.CONFFORM_MSG_CONTRACTOR_INV_CHAR, UIMessage.CONFFORM_MSG_CONTRACTOR_INV_LEN);
                 }catch(Exception ex){
                     logobj.Do(LP.E, $" TextChangedイベントの処理で例外が発生しました [ {ex} ]");
                 }
@@ -268,7 +268,7 @@ namespace IssueCertApp{
                 try{
                     /* 入力文字の種別、文字列長のチェック処理 */
                     CustomTextBoxChanged(userIdTextBox, InputScopeNameValue.AlphanumericHalfWidth, UIUtil.MAX_LEN_USERID,
-                                                        "利用者IDは英数字のみです。", "利用者IDは16文字までです。");
+                                                        UIMessage.CONFFORM_MSG_USERID_INV_CHAR, UIMessage.CONFFORM_MSG_USERID_INV_LEN);
                 }catch(Exception ex){
                     logobj.Do(LP.E, $" TextChangedイベントの処理で例外が発生しました [ {ex} ]");
                 }
@@ -302,7 +302,7 @@ namespace IssueCertApp{
                 try{
                     /* 入力文字の種別、文字列長のチェック処理 */
                     CustomTextBoxChanged(passwordTextBox, InputScopeNameValue.Password, UIUtil.MAX_LEN_PASSWORD,
-                                                        "パスワードはスペース以外の英数記号文字です。", "パスワードは20文字までです。");
+                                                        UIMessage.CONFFORM_MSG_PASSWORD_INV_CHAR, UIMessage.CONFFORM_MSG_PASSWORD_INV_LEN);
 
                 }catch(Exception ex){
                     logobj.Do(LP.E, $" TextChangedイベントの処理で例外が発生しました [ {ex} ]");
@@ -326,8 +326,8 @@ namespace IssueCertApp{
                     /* ご契約者番号が入力されていない場合 */
                     if (String.IsNullOrEmpty(contractorNumber)){
                         using (ConfirmForm dlg = new ConfirmForm()){
-                            dlg.Text = "エラー";
-                            dlg.SetMessage("ご契約者番号が入力されていません。");
+                            dlg.Text = UIMessage.CONFFORM_TITLE_ERROR;
+                            dlg.SetMessage(UIMessage.CONFFORM_MSG_CONTRACTOR_EMPTY);
                             UIUtil.ShowDialogCenter(dlg, this);
                         }
                         return;
@@ -336,8 +336,8 @@ namespace IssueCertApp{
                     /* 利用者IDが入力されていない場合 */
                     if (String.IsNullOrEmpty(userId)){
                         using (ConfirmForm dlg = new ConfirmForm()){
-                            dlg.Text = "エラー";
-                            dlg.SetMessage("利用者IDが入力されていません。");
+                            dlg.Text = UIMessage.CONFFORM_TITLE_ERROR;
+                            dlg.SetMessage(UIMessage.CONFFORM_MSG_USERID_EMPTY);
                             UIUtil.ShowDialogCenter(dlg, this);
                         }
                         return;
@@ -346,8 +346,8 @@ namespace IssueCertApp{
                     /* パスワードが入力されていない場合 */
                     if (String.IsNullOrEmpty(passwd)){
                         using (ConfirmForm dlg = new ConfirmForm()){
-                            dlg.Text = "エラー";
-                            dlg.SetMessage("パスワードが入力されていません。");
+                            dlg.Text = UIMessage.CONFFORM_TITLE_ERROR;
+                            dlg.SetMessage(UIMessage.CONFFORM_MSG_PASSWORD_EMPTY);
                             UIUtil.ShowDialogCenter(dlg, this);
                         }
                         return;
@@ -451,7 +451,7 @@ namespace IssueCertApp{
 
                         /* エラーダイアログを表示 */
                         using (ConfirmForm dlg = new ConfirmForm()){
-                            dlg.Text = "エラー";
+                            dlg.Text = UIMessage.CONFFORM_TITLE_ERROR;
                             dlg.SetMessage(invChrMeg);
                             UIUtil.ShowDialogCenter(dlg, this);
                         }
@@ -482,7 +482,7 @@ namespace IssueCertApp{
 
                         /* エラーダイアログを表示 */
                         using (ConfirmForm dlg = new ConfirmForm()){
-                            dlg.Text = "エラー";
+                            dlg.Text = UIMessage.CONFFORM_TITLE_ERROR;
                             dlg.SetMessage(maxLenMeg);
                             UIUtil.ShowDialogCenter(dlg, this);
                         }
@@ -514,8 +514,8 @@ namespace IssueCertApp{
                     if (!IsExistRootCert(AppParameter.CACERTFingerPrint)){
                         logobj.MainTextForOutLog += "証明書ストアに該当するルート証明書なし";
                         using (ConfirmForm dlg = new ConfirmForm()){
-                            dlg.Text = "エラー";
-                            dlg.SetMessage("正しい認証局証明書が\nインストールされていません。");
+                            dlg.Text = UIMessage.CONFFORM_TITLE_ERROR;
+                            dlg.SetMessage(UIMessage.CONFFORM_MSG_ROOTCERT_NOT_FOUND);
                             UIUtil.ShowDialogCenter(dlg, this);
                             // The flag is set before Close so that FormClosing returns without
                             // asking the user to confirm.
@@ -533,8 +533,8 @@ namespace IssueCertApp{
                     if(!_singleInstanceMutex.WaitOne(0, false) ){
                         logobj.MainTextForOutLog += "アプリが二重起動された";
                         using (ConfirmForm dlg = new ConfirmForm()){
-                            dlg.Text = "エラー";
-                            dlg.SetMessage("アプリを同時に複数実行できません。");
+                            dlg.Text = UIMessage.CONFFORM_TITLE_ERROR;
+                            dlg.SetMessage(UIMessage.CONFFORM_MSG_PROHIBIT_DOUBLE_ACTIVATION);
                             UIUtil.ShowDialogCenter(dlg, this);
                             // The flag is set before Close so that FormClosing returns without
                             // asking the user to confirm.
@@ -561,8 +561,8 @@ namespace IssueCertApp{
                     if (CertIssuerProc.initialize() != 0){
                         logobj.MainTextForOutLog += "内部処理モジュールの初期化エラー";
                         using (ConfirmForm dlg = new ConfirmForm()){
-                            dlg.Text = "エラー";
-                            dlg.SetMessage("内部処理モジュールの初期化に失敗しました。");
+                            dlg.Text = UIMessage.CONFFORM_TITLE_ERROR;
+                            dlg.SetMessage(UIMessage.CONFFORM_MSG_INIT_CERT_PROC_ERR);
                             UIUtil.ShowDialogCenter(dlg, this);
                             // The flag is set before Close so that FormClosing returns without
                             // asking the user to confirm.

@@ -24,8 +24,8 @@ namespace IssueCertApp
                 {
                     using (ConfirmForm confirmForm = new ConfirmForm())
                     {
-                        confirmForm.Text = "エラー";
-                        confirmForm.SetMessage("プロキシユーザ名が入力されていません。");
+                        confirmForm.Text = UIMessage.CONFFORM_TITLE_ERROR;
+                        confirmForm.SetMessage(UIMessage.CONFFROM_MSG_PROXY_USERNAME_EMPTY);
                         UIUtil.ShowDialogCenter(confirmForm, this);
                         return;
                     }
@@ -34,8 +34,8 @@ namespace IssueCertApp
                 {
                     using (ConfirmForm confirmForm = new ConfirmForm())
                     {
-                        confirmForm.Text = "エラー";
-                        confirmForm.SetMessage("プロキシパスワードが入力されていません。");
+                        confirmForm.Text = UIMessage.CONFFORM_TITLE_ERROR;
+                        confirmForm.SetMessage(UIMessage.CONFFROM_MSG_PROXY_PASSWORD_EMPTY);
                         UIUtil.ShowDialogCenter(confirmForm, this);
                         return;
                     }
