@@ -36,7 +36,7 @@ namespace IssueCertApp
                     rtValue = Ret.ER_CERT_INSTALL_EN_Create;
                     // new on the interop type creates the CertEnroll COM class that the type
                     // names, so no registered ProgID is needed.
-                    CERTENROLLLib.CX509Enrollment _enrollment = new CERTENROLLLib.CX509Enrollment();
+                    CERTENROLLLib.CX509Enrollment enrollment = new CERTENROLLLib.CX509Enrollment();
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} Initialize(X509CertificateEnrollmentContext.ContextUser)", beforeCode);
@@ -44,7 +44,7 @@ namespace IssueCertApp
                     // The user context matches the context the request was built with in
                     // CreateCertRequestApi. The response has to be installed in that same context
                     // to pair with the stored private key.
-                    _enrollment.Initialize(CERTENROLLLib.X509CertificateEnrollmentContext.ContextUser);
+                    enrollment.Initialize(CERTENROLLLib.X509CertificateEnrollmentContext.ContextUser);
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     appLog.MainTextForOutLog = string.Format("{0} InstallResponse(InstallResponseRestrictionFlags.AllowNone,certResponce, EncodingType.XCN_CRYPT_STRING_BASE64, \"\")"
@@ -53,7 +53,7 @@ namespace IssueCertApp
                     // certResponce must be Base64. AllowNone rejects a response that has no
                     // matching pending request, and the empty string is passed as the password
                     // argument.
-                    _enrollment.InstallResponse(CERTENROLLLib.InstallResponseRestrictionFlags.AllowNone, certResponce, CERTENROLLLib.EncodingType.XCN_CRYPT_STRING_BASE64, "");
+                    enrollment.InstallResponse(CERTENROLLLib.InstallResponseRestrictionFlags.AllowNone, certResponce, CERTENROLLLib.EncodingType.XCN_CRYPT_STRING_BASE64, "");
                     appLog.Do(LP.M, appLog.MainTextForOutLog + " OK");
 
                     return rtValue = Ret.OK;
@@ -79,12 +79,12 @@ namespace IssueCertApp
         /// <summary>
         /// 証明書インストールAPI処理のエラー詳細を取得<br/>
         /// </summary>
-        /// <param name="CertRequestErr"></param>
+        /// <param name="CertInstallErr"></param>
         /// <returns></returns>
-        public static string ErrToString(in int CertRequestErr)
+        public static string ErrToString(in int CertInstallErr)
         {
             string log;
-            switch (CertRequestErr)
+            switch (CertInstallErr)
             {   // ErrorCodeに重複を持たせないようにするのが望ましい
                 // The codes 331 to 348 belong to this class only. They do not overlap the 30x
                 // codes of CreateCertRequestApi or the 50x codes of CertIssuerProc.
