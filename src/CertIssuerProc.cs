@@ -65,15 +65,15 @@ namespace IssueCertApp
                     LogWriter._logFileName = AppParameter.LogFileName;
 
                     // インスタンス生成
-                    appLog.MainTextForOutLog = string.Format(" set CreateCertRequestApi");
+                    appLog.MainTextForOutLog = " set CreateCertRequestApi";
                     // The API objects are recreated before ServerIf is configured, so the URLs and
                     // version below are set on the new instance and not on an older one.
                     createCertRequestApi = new CreateCertRequestApi();
 
-                    appLog.MainTextForOutLog = string.Format(" set ServerIf");
+                    appLog.MainTextForOutLog = " set ServerIf";
                     serverIf = new ServerIf();
 
-                    appLog.MainTextForOutLog = string.Format(" set CertInstallApi");
+                    appLog.MainTextForOutLog = " set CertInstallApi";
                     certInstallApi = new CertInstallApi();
 
                     appLog.MainTextForOutLog = string.Format(" ServerIf.Url[{0}]", AppParameter.URL);
@@ -128,7 +128,7 @@ namespace IssueCertApp
                             string proxyUserName, string proxyPassword
                             )
         {
-            using (AppLog appLog = new AppLog(string.Format("")))
+            using (AppLog appLog = new AppLog(""))
             
             {
                 int ret = 0;
@@ -169,7 +169,7 @@ namespace IssueCertApp
         /// <returns></returns>
         public static int DoCreateCertRequest(in string algorithm, in long keyLength)
         {
-            using (AppLog appLog = new AppLog(string.Format("")))
+            using (AppLog appLog = new AppLog(""))
             {
                 int ret = 0;
                 try
@@ -202,7 +202,7 @@ namespace IssueCertApp
         /// <returns></returns>
         public static int DoCertInstall()
         {
-            using (AppLog appLog = new AppLog(string.Format("")))
+            using (AppLog appLog = new AppLog(""))
             {
                 int ret = 0;
                 try
@@ -245,7 +245,7 @@ namespace IssueCertApp
                             string proxyUserName, string proxyPassword
                             )
         {   // 証明書失効API処理
-            using (AppLog appLog = new AppLog(string.Format("")))
+            using (AppLog appLog = new AppLog(""))
             
             {
                 int ret = 0;

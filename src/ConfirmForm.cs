@@ -19,7 +19,7 @@ namespace IssueCertApp
 		{
 			// Name is read before InitializeComponent sets it, so this log line does not show
 			// "ConfirmForm".
-			using (var log = new AppLog((string.Format("Form[{0}]", this.Name))))
+			using (var log = new AppLog(string.Format("Form[{0}]", this.Name)))
 			{
 				// A failure here is only logged. The form is still constructed.
 				try
@@ -41,7 +41,7 @@ namespace IssueCertApp
 		private void ConfirmForm_Load(object sender, EventArgs e)
 		{
 			// Focusing the OK button on load lets Enter or Space close the dialog at once.
-			using (var log = new AppLog((string.Format("Form Load[{0}],Title[{1}],Message[{2}]", this.Name, this.Text, this.messageLabel.Text))))
+			using (var log = new AppLog(string.Format("Form Load[{0}],Title[{1}],Message[{2}]", this.Name, this.Text, this.messageLabel.Text)))
 			{
 				try
 				{
@@ -62,7 +62,7 @@ namespace IssueCertApp
 		/// <param name="e"></param>
 		private void ConfirmButton_Click(object sender, EventArgs e)
 		{
-			using (var log = new AppLog((string.Format("confirmButton Click[{0}]", this.Name))))
+			using (var log = new AppLog(string.Format("confirmButton Click[{0}]", this.Name)))
 			{
 				// 画面を閉じる
 				try
@@ -82,7 +82,7 @@ namespace IssueCertApp
 		/// <param name="msg">画面に表示するメッセージ</param>
 		public void SetMessage(in string msg)
 		{
-			using (var log = new AppLog((string.Format("SetMessage[{0}],Message[{1}]", this.Name, msg))))
+			using (var log = new AppLog(string.Format("SetMessage[{0}],Message[{1}]", this.Name, msg)))
 			{
 				try
 				{

@@ -29,7 +29,7 @@ namespace IssueCertApp
 		/// </returns>
 		public int ParseResponse(in SvrOpe ope, in string AJson, out SvrResponse ASvrResponse)
 		{
-			using (var log = new AppLog((string.Format("AJson[{0}]", AJson))))
+			using (var log = new AppLog(string.Format("AJson[{0}]", AJson)))
 			{
 				// Starts at 199 so that the early return for an unknown operation reports 199.
 				int result = 199;

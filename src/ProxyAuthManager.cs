@@ -125,7 +125,7 @@ namespace IssueCertApp
                 _userName = null;
                 _password = null;
 
-                logger.MainTextForOutLog += string.Format(" 成功(_userName[null],_password[null])");
+                logger.MainTextForOutLog += " 成功(_userName[null],_password[null])";
             }
         }
     }
